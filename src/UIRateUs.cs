@@ -1,0 +1,8 @@
+/// <summary>
+/// The Rate us UI controller.
+/// </summary>
+public class UIRateUs : UIBaseScreen
+{
+    #region unity editor variables
+    #endregion
+}
