@@ -168,7 +168,7 @@ public class UISpin : UIBaseScreen
 
         StopCoroutine("CoAutoHide");
 
-        CinemachineCameraController.Instance.DoBlur(false);
+        CameraController.Instance.DoBlur(false);
     }
 
     /// <summary>
