@@ -40,7 +40,7 @@ public static class Program
             if (answer == null) return 0;
             if (answer != "") Console.WriteLine(answer);
             // A few frames pass after each command, as a player's next touch comes a moment later.
-            scene.Run(0.05f);
+            scene.Run(0.1f);
             Console.WriteLine(scene.Describe());
         }
         return 0;

@@ -124,10 +124,13 @@ public class UIController : MonoBehaviour
         CurrentScreenID = ScreenID.UIStarShop;
     }
 
+    /// <summary>
+    /// Its back button makes the screen it was opened from current again.
+    /// </summary>
     public void ShowCustomizeThemeUI()
     {
-        PreviousScreenID = CurrentScreenID;
-        customizeThemeUI.AddButtonBackEvent(() => CurrentScreenID = PreviousScreenID);
+        ScreenID openedFrom = CurrentScreenID;
+        customizeThemeUI.AddButtonBackEvent(() => CurrentScreenID = openedFrom);
         customizeThemeUI.Show();
         CurrentScreenID = ScreenID.UICustomizeTheme;
     }

@@ -24,6 +24,12 @@ namespace UnityEngine
         static int suppress;
         static float fixedAccumulator;
 
+        /// <summary>
+        /// The project's Script Execution Order settings: scripts of a type with a lower number get
+        /// each message first; unlisted ones are at 0.
+        /// </summary>
+        public static readonly Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
+
         /// <summary>Raised by Reset, so that stand-ins with static state start over as in a new process.</summary>
         public static event Action Resetting;
 
@@ -199,14 +205,20 @@ namespace UnityEngine
 
         static void Broadcast(string message)
         {
-            foreach (MonoBehaviour mb in behaviours.ToList())
+            foreach (MonoBehaviour mb in Ordered())
                 if (mb.live && mb.started && !mb.destroyed && FindMethod(mb.GetType(), message) != null) Call(mb, message);
         }
 
         static void RunStarts()
         {
-            foreach (MonoBehaviour mb in behaviours.ToList())
+            foreach (MonoBehaviour mb in Ordered())
                 if (mb.live && !mb.started && !mb.destroyed) { mb.started = true; Call(mb, "Start"); }
+        }
+
+        static List<MonoBehaviour> Ordered()
+        {
+            int order;
+            return behaviours.OrderBy(mb => ExecutionOrder.TryGetValue(mb.GetType(), out order) ? order : 0).ToList();
         }
 
         internal static void SendMessage(GameObject go, string name, object value)
