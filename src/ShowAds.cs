@@ -97,6 +97,7 @@ public class ShowAds : MonoBehaviour
         // before the first request.
         MobileAds.SetiOSAppPauseOnBackground(true);
         MobileAds.Initialize(appID);
+        RequestBanner();
         RequestInterstitial();
         RequestRewardVideoAds();
     }

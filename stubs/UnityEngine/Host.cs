@@ -21,6 +21,7 @@ namespace UnityEngine
         static readonly List<InvokeCall> invokes = new List<InvokeCall>();
         static readonly List<Action> posted = new List<Action>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
+        static List<MonoBehaviour> ordered;
         static int suppress;
         static float fixedAccumulator;
 
@@ -38,6 +39,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in Objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
             Objects.Clear(); Roots.Clear(); behaviours.Clear(); Bodies.Clear();
+            ordered = null;
             coroutines.Clear(); invokes.Clear(); posted.Clear();
             fixedAccumulator = 0;
             Time.ResetClock();
@@ -107,7 +109,7 @@ namespace UnityEngine
 
         internal static void Added(Component c)
         {
-            if (c is MonoBehaviour mb) { behaviours.Add(mb); Refresh(mb); }
+            if (c is MonoBehaviour mb) { behaviours.Add(mb); ordered = null; Refresh(mb); }
             if (c is Rigidbody2D rb) Bodies.Add(rb);
         }
 
@@ -166,6 +168,7 @@ namespace UnityEngine
                 StopCoroutines(mb, null);
                 CancelInvoke(mb, null);
                 behaviours.Remove(mb);
+                ordered = null;
             }
             if (c is Rigidbody2D rb) Bodies.Remove(rb);
             c.destroyed = true;
@@ -215,10 +218,11 @@ namespace UnityEngine
                 if (mb.live && !mb.started && !mb.destroyed) { mb.started = true; Call(mb, "Start"); }
         }
 
+        /// <summary>The behaviours in execution order; a new list whenever one is added or destroyed, so it can be walked while that happens.</summary>
         static List<MonoBehaviour> Ordered()
         {
             int order;
-            return behaviours.OrderBy(mb => ExecutionOrder.TryGetValue(mb.GetType(), out order) ? order : 0).ToList();
+            return ordered ?? (ordered = behaviours.OrderBy(mb => ExecutionOrder.TryGetValue(mb.GetType(), out order) ? order : 0).ToList());
         }
 
         internal static void SendMessage(GameObject go, string name, object value)
