@@ -16,13 +16,12 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
     }
 
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         /// <summary>Width over height of the portrait phone screen.</summary>
         public float aspect = 1080f / 1920f;
