@@ -27,8 +27,9 @@ public class UIController : MonoBehaviour
     [SerializeField] private Text txtScore;
     [SerializeField] private Text txtStar;
     /// <summary>
-    /// 0: swish, 1: perfect, 2: new best, 3: stars gained. Each hides itself through
-    /// BonusTextAnimCallback when its animation ends.
+    /// 0: swish, 1: perfect, 2: new best, 3: stars gained, seen over whichever screen is open.
+    /// Each hides itself through BonusTextAnimCallback when its animation ends; a new game
+    /// starts with no stars gained shown.
     /// </summary>
     [SerializeField] private Text[] bonusTexts;
     [SerializeField] private Image imgReverseGravity;
@@ -70,6 +71,7 @@ public class UIController : MonoBehaviour
             gameOverUI.Hide();
         }
         gameUI.SetActive(true);
+        HideBonusText(3);
         txtStar.text = DataController.Instance.Data.Star.ToString();
         CurrentScreenID = ScreenID.UIGame;
     }
@@ -201,6 +203,10 @@ public class UIController : MonoBehaviour
     public void ShowStarsGain(int stars)
     {
         txtStar.text = DataController.Instance.Data.Star.ToString();
+        if (customizeThemeUI.gameObject.activeSelf)
+        {
+            customizeThemeUI.UpdateStar();
+        }
         ShowBonusText(3, "+" + stars);
     }
 

@@ -298,12 +298,14 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void StarShop_VideoAddsTwentyFive_PurchasesStayUnpaid_BackRestoresTheScreen()
+    public void StarShop_VideoAddsTwentyFive_ShownOverTheOpenScreens_PurchasesStayUnpaid_BackRestoresTheScreen()
     {
         Start();
         Press("StarShop");
         Press("StarVideo");
         Assert.Equal(25, Data.Star);
+        Assert.True(Shown("StarsGained"));
+        Assert.Equal("+25", TextOf("StarsGained"));
         Press("BuyStars");
         Press("StarShopNoAds");
         Assert.Equal(25, Data.Star);
@@ -312,8 +314,18 @@ public class JobTests : GameTest
         Press("StarShopBack");
         Assert.Equal(ScreenID.UIHome, Scene.UI.CurrentScreenID);
 
+        // Opened from the ball shop, the ball shop beneath shows the new count.
+        Press("BallShop");
+        Press("Ball1");
+        Press("StarVideo");
+        Press("StarShopBack");
+        Assert.Equal("50", Scene.Find(Scene.Find(Scene.UIRoot, "UIThemeCustomize"), "Stars").GetComponent<UnityEngine.UI.Text>().text);
+        Press("BallShopBack");
+        Press("Play");
+        Assert.False(Shown("StarsGained"));
+
         Restart();
-        Assert.Equal(25, Data.Star);
+        Assert.Equal(50, Data.Star);
     }
 
     [Fact]
