@@ -32,8 +32,8 @@ public class Block : MonoBehaviour
                 // gives 3.1. Door height is kept.
                 var doorSpawnPos = 0.1f + (GlobalManager.Instance.StageWidth / 2);
                 doorSize = new Vector2(doorSpawnPos, doors[i].size.y);
-                DOTween.Kill(door.size);
-                DOTween.To(() => door.size, x => door.size = x, doorSize, 0.1f);
+                DOTween.Kill(door);
+                DOTween.To(() => door.size, x => door.size = x, doorSize, 0.1f).SetTarget(door);
             }
         }
     }
@@ -49,8 +49,8 @@ public class Block : MonoBehaviour
         {
             var door = doors[i];
             doorSize = new Vector2(0, doors[i].size.y);
-            DOTween.Kill(door.size);
-            DOTween.To(() => door.size, x => door.size = x, doorSize, 0.1f);
+            DOTween.Kill(door);
+            DOTween.To(() => door.size, x => door.size = x, doorSize, 0.1f).SetTarget(door);
         }
     }
 

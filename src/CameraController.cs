@@ -112,7 +112,8 @@ public class CameraController : MonoBehaviour
             ease = initEase;
         }
         // Updated every frame, even when not following, so gapY never spans more than one frame.
-        lastTargetY = target.transform.position.y;
+        if (target != null)
+            lastTargetY = target.transform.position.y;
     }
 
     private bool WillFollowTarget()

@@ -362,7 +362,8 @@ public class PlayerController : MonoBehaviour
             SoundController.Instance.PlaySingle(sfxHitBasketEdge);
         }
 
-        if (collision.collider.CompareTag("Trap") || collision.collider.CompareTag("Lock"))
+        // A ball already destroyed does not die again on a second trap or lock contact.
+        if ((collision.collider.CompareTag("Trap") || collision.collider.CompareTag("Lock")) && State != PlayerState.Destroyed)
         {
             Die(collision.collider.GetComponentInParent<TrapGroup>());
         }

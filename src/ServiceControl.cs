@@ -26,8 +26,8 @@ public class ServiceControl : MonoBehaviour
     void Start()
     {
         // The first instance to start keeps running. It sets defaults, then initialises AppsFlyer,
-        // then survives scene loads.
-        if (mInstance)
+        // then survives scene loads. Instance may already have found this very object.
+        if (mInstance && mInstance != this)
         {
             Destroy(gameObject);
             return;

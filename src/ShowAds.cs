@@ -43,8 +43,8 @@ public class ShowAds : MonoBehaviour
     private void Awake()
     {
         // A second copy, such as one from reloading the first scene, destroys itself so the
-        // handlers are never registered twice.
-        if (mInstance)
+        // handlers are never registered twice. Instance may already have found this very object.
+        if (mInstance && mInstance != this)
         {
             Destroy(gameObject);
             return;

@@ -46,9 +46,9 @@ public class Spinner : BaseTweener
         {
             sequence.SetLoops(loopCount, loopType);
         }
-        // Prepending startDelay puts it before the first leg, inside the loop settings of the
-        // sequence.
-        sequence.PrependInterval(startDelay);
+        // startDelay comes once, before the first loop; after the override spin it has already
+        // passed.
+        sequence.SetDelay(overrideStart ? 0 : startDelay);
         cachedTween = sequence;
     }
 

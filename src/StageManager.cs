@@ -229,12 +229,10 @@ public class StageManager : MonoBehaviour
             int newID = 0;
             if (LevelsPassed < 6)
             {
-                // Retries use Random.Range(0, 10) while the first draw uses 0..16, so a retry
-                // never yields 10..16.
                 newID = Random.Range(0, 17);
                 while (newID == currentTrap)
                 {
-                    newID = Random.Range(0, 10);
+                    newID = Random.Range(0, 17);
                 }
             }
             else if(LevelsPassed < 11)

@@ -83,15 +83,18 @@ public class TrapGroup : MonoBehaviour
 
     public void SetUp(int item, bool hasStar)
     {
-        // Clears the item and star left from an earlier use before spawning new ones.
-        if (this.item != null)
+        // Clears the item and star left from an earlier use before spawning new ones. One that was
+        // picked up may have been spawned again by another group, and is left to it.
+        if (this.item != null && this.item.parent == transform)
         {
             this.item.Recycle();
         }
-        if (itemStar != null)
+        if (itemStar != null && itemStar.parent == basket.transform)
         {
             itemStar.Recycle();
         }
+        this.item = null;
+        itemStar = null;
 
         StartCoroutine(CoSetUp(item, hasStar));
 
@@ -104,6 +107,7 @@ public class TrapGroup : MonoBehaviour
     void ShowTut()
     {
         UIController.Instance.ShowTutGroup(TutID);
+        basket.OnPop.RemoveListener(HideTutGroup);
         basket.OnPop.AddListener(HideTutGroup);
     }
 
@@ -190,6 +194,7 @@ public class TrapGroup : MonoBehaviour
 
         for (int i = 0; i < interactiveRigids.Length; i++)
         {
+            interactiveRigids[i].velocity = Vector2.zero;
             interactiveRigids[i].angularVelocity = 0;
             // Kinematic while being moved back, so physics cannot push the pieces before
             // CoRevertRigidSettings runs.

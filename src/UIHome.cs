@@ -86,8 +86,11 @@ public class UIHome : UIBaseScreen
     /// <param name="arg0">Arg0.</param>
     void OnLevelSelected(string arg0)
     {
-        // int.Parse throws on empty or non-numeric input, such as a cleared field.
-        lv = int.Parse(arg0);
+        // Empty or non-numeric input, such as a cleared field, keeps the level as it is.
+        int typed;
+        if (!int.TryParse(arg0, out typed))
+            return;
+        lv = typed;
         // Values outside 1..NumTraps are clamped, so 0 or below becomes 1 and anything above
         // becomes NumTraps.
         if (lv <= 0)

@@ -135,7 +135,7 @@ public class UIThemeCustomize : UIBaseScreen
         // SetUpdate(true) lets the marker animate while timeScale is 0.
         imgSelect.DOFade(0, 0.05f).OnComplete(() =>
         {
-            imgSelect.DOFade(1, 0.05f);
+            imgSelect.DOFade(1, 0.05f).SetUpdate(true);
         }).SetUpdate(true);
         imgSelect.transform.DOScale(0.5f, 0.05f).OnComplete(() =>
         {
@@ -144,7 +144,7 @@ public class UIThemeCustomize : UIBaseScreen
             imgSelect.transform.SetParent(b.transform);
             imgSelect.transform.SetAsFirstSibling();
             imgSelect.transform.localPosition = Vector3.zero;
-            imgSelect.transform.DOScale(1f, 0.05f);
+            imgSelect.transform.DOScale(1f, 0.05f).SetUpdate(true);
         }).SetUpdate(true);
 
         PlayerController.Instance.UpdateAvatar();

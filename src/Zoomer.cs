@@ -79,7 +79,7 @@ public class Zoomer : BaseTweener
                 cachedTween = seq;
             }
             else
-                cachedTween = transform.DOScale(scaleTo, duration).SetRelative().SetLoops(loopCount, loopType).SetEase(easeType).SetUpdate(ignoreTimeScale);
+                cachedTween = transform.DOScale(scaleTo, duration).SetLoops(loopCount, loopType).SetEase(easeType).SetUpdate(ignoreTimeScale);
         }
     }
 

@@ -25,6 +25,14 @@ public class JobTests : GameTest
         Assert.Equal(1, Count("AppsFlyer started"));
         Assert.Equal("TrapGroup-3(Clone)", Groups().First().name);
         Assert.Empty(Exceptions);
+
+        // A script that reads ServiceControl.Instance before its Start does not make it quit.
+        Host.Reset();
+        ServiceControl services = new GameObject("ServiceControl").AddComponent<ServiceControl>();
+        Assert.Same(services, ServiceControl.Instance);
+        Host.Run(0.1f);
+        Assert.True(services != null);
+        Assert.Equal(2, Count("AppsFlyer started"));
     }
 
     [Fact]
@@ -182,6 +190,9 @@ public class JobTests : GameTest
         Play();
         Contact("basket");
         Die();
+        // A second contact after death, here a lock, does not end the game.
+        Contact("lock");
+        Assert.False(Shown("UIGameOver"));
         Assert.True(Shown("RevivalOption"));
         Assert.True(Shown("Continue"));
         Assert.False(Shown("Skip"));
@@ -403,6 +414,11 @@ public class JobTests : GameTest
         Run(0.3f);
         Assert.Equal(20 / 255f, GlobalManager.Instance.StageCamera.backgroundColor.r, 3);
         Assert.False(Scene.Find(cam, "StaticBg").gameObject.activeSelf);
+
+        // The older camera left with no target stays quiet.
+        CameraController.Instance.target = null;
+        Run(0.1f);
+        Assert.Empty(Exceptions);
     }
 
     [Fact]
@@ -420,20 +436,53 @@ public class JobTests : GameTest
         Assert.True(zoomBlock.size.x > 1.05f);
         Assert.Equal(GlobalManager.Instance.StageWidth / 2 + 0.1f, door.size.x, 3);
 
+        // A piece still moving when its group is reused comes back to its start and stays there.
+        Rigidbody2D swing = Scene.Find(group.transform, "Swing").GetComponent<Rigidbody2D>();
+        Vector3 swingStart = swing.transform.localPosition;
+        swing.velocity = new Vector2(3, 0);
         group.SetUp(0, false);
         Run(0.35f);
         Assert.True(spinner.localEulerAngles.z < 30);
         Assert.True(zoomer.localScale.x < 1.05f);
+        Assert.Equal(swingStart, swing.transform.localPosition);
 
         Contact("basket");
         Run(0.2f);
         Assert.Equal(0f, door.size.x);
 
-        Rigidbody2D swing = Scene.Find(group.transform, "Swing").GetComponent<Rigidbody2D>();
         swing.angularVelocity = 1000;
         Run(0.05f);
         Assert.Equal(360f, swing.angularVelocity);
         Assert.InRange(Scene.Find(Stage.transform, "GravityWind").position.y - Camera.main.transform.position.y, -0.5f, 0.5f);
+
+        // A group reused with no item or star leaves alone the ones it gave back, or that were picked
+        // up, once another group has them.
+        TrapGroup other = Groups().ElementAt(1);
+        group.SetUp(1, false);
+        Run(0.2f);
+        Transform item = Scene.Find(group.transform, "ItemReverse(Clone)");
+        group.SetUp(0, true);
+        Run(0.2f);
+        Collider2D star = Scene.Find(group.transform, "ItemStar(Clone)").GetComponent<Collider2D>();
+        Player.gameObject.SendMessage("OnTriggerEnter2D", star);
+        other.SetUp(1, true);
+        Run(0.2f);
+        Assert.Same(other.transform, item.parent);
+        Assert.Same(other, star.GetComponentInParent<TrapGroup>());
+        Vector3 placed = item.localPosition;
+        // As in a group of another layout, its item spot differs from the other group's.
+        Scene.Find(group.transform, "ReversePoint").localPosition = Vector3.zero;
+        group.SetUp(0, false);
+        Run(0.2f);
+        Assert.True(item.gameObject.activeSelf && star.gameObject.activeSelf);
+        Assert.Equal(placed, item.localPosition);
+
+        // A zoomer with no loop delay grows to the scale it is given.
+        Zoomer grower = new GameObject("Grower").AddComponent<Zoomer>();
+        foreach (var (field, value) in new (string, object)[] { ("scaleFrom", new Vector2(1, 1)), ("scaleTo", new Vector2(1.5f, 1)), ("loopDelay", 0f), ("duration", 0.2f), ("loopCount", 1) })
+            Scene.Set(grower, field, value);
+        Run(0.4f);
+        Assert.Equal(1.5f, grower.transform.localScale.x, 3);
     }
 
     [Fact]

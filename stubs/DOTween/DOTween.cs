@@ -346,13 +346,6 @@ namespace DG.Tweening
             duration = t.sequencedStart + t.FullDuration;
         }
 
-        internal void Shift(float interval)
-        {
-            if (started) return;
-            foreach (Tween t in children) t.sequencedStart += interval;
-            duration += interval;
-        }
-
         internal override bool TargetDestroyed
         {
             get { return children.Exists(t => t.TargetDestroyed); }
@@ -415,6 +408,13 @@ namespace DG.Tweening
             return t;
         }
 
+        /// <summary>The object that DOTween.Kill(target) finds the tween by.</summary>
+        public static T SetTarget<T>(this T t, object target) where T : Tween
+        {
+            t.target = target;
+            return t;
+        }
+
         /// <summary>true: runs on unscaled time, so it plays while Time.timeScale is 0.</summary>
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
         {
@@ -437,12 +437,6 @@ namespace DG.Tweening
         public static Sequence Append(this Sequence s, Tween t)
         {
             s.AddChild(t);
-            return s;
-        }
-
-        public static Sequence PrependInterval(this Sequence s, float interval)
-        {
-            s.Shift(interval);
             return s;
         }
     }
