@@ -30,8 +30,8 @@ public class Block : MonoBehaviour
                 var door = doors[i];
                 // Each door opens to half the stage width plus 0.1. For example, StageWidth 6
                 // gives 3.1. Door height is kept.
-                var doorSpawnPos = 0.1f + (GlobalManager.Instance.StageWidth / 2);
-                doorSize = new Vector2(doorSpawnPos, doors[i].size.y);
+                var doorWidth = 0.1f + (GlobalManager.Instance.StageWidth / 2);
+                doorSize = new Vector2(doorWidth, doors[i].size.y);
                 DOTween.Kill(door);
                 DOTween.To(() => door.size, x => door.size = x, doorSize, 0.1f).SetTarget(door);
             }

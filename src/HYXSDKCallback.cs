@@ -54,10 +54,10 @@ public class HYXSDKCallback : MonoBehaviour
         int videoResult = 0;
         if (dic != null)
         {
-            Dictionary<string, object> dic1 = dic as Dictionary<string, object>;
-            if (dic1.ContainsKey("videoResult"))
+            Dictionary<string, object> values = dic as Dictionary<string, object>;
+            if (values.ContainsKey("videoResult"))
             {
-                videoResult = int.Parse(dic1["videoResult"].ToString());
+                videoResult = int.Parse(values["videoResult"].ToString());
             }
         }
 
@@ -83,23 +83,23 @@ public class HYXSDKCallback : MonoBehaviour
         var dic = Json.Deserialize(jsonData);
         if (dic != null)
         {
-            Dictionary<string, object> dic1 = dic as Dictionary<string, object>;
+            Dictionary<string, object> values = dic as Dictionary<string, object>;
             string msg = "";
             // Missing keys fall back to 0 and empty strings. If the JSON does not parse, the
             // handler is never called.
             int propNumber = 0;
             string type = "";
-            if (dic1.ContainsKey("propNumber"))
+            if (values.ContainsKey("propNumber"))
             {
-                propNumber = int.Parse(dic1["propNumber"].ToString());
+                propNumber = int.Parse(values["propNumber"].ToString());
             }
-            if (dic1.ContainsKey("msg"))
+            if (values.ContainsKey("msg"))
             {
-                msg = dic1["msg"].ToString();
+                msg = values["msg"].ToString();
             }
-            if (dic1.ContainsKey("propType"))
+            if (values.ContainsKey("propType"))
             {
-                type = dic1["propType"].ToString();
+                type = values["propType"].ToString();
             }
             if (HYXSDKInterface.Instance.OnGetGiftInfo != null)
             {

@@ -33,7 +33,7 @@ public class TrapGroup : MonoBehaviour
     private Transform itemStar { get; set; }
 
     public List<int> TutColliderIDs { get; set; }
-    private float timeLapsed {get;set;}
+    private float timeEnteredView {get;set;}
     private bool isTutShown {get;set;}
     private bool isTutReady {get;set;}
 
@@ -41,7 +41,7 @@ public class TrapGroup : MonoBehaviour
 
     void OnEnable()
     {
-        timeLapsed = 0f;
+        timeEnteredView = 0f;
         isTutReady = false;
         isTutShown = false; 
 
@@ -263,11 +263,11 @@ public class TrapGroup : MonoBehaviour
             {
                 isTutReady = true;
 
-                timeLapsed = Time.realtimeSinceStartup;
+                timeEnteredView = Time.realtimeSinceStartup;
             }
 
             // Realtime, so the hint timer keeps running while the game is paused.
-            if (isTutReady && !isTutShown && Time.realtimeSinceStartup - timeLapsed >= 15)
+            if (isTutReady && !isTutShown && Time.realtimeSinceStartup - timeEnteredView >= 15)
             {
                 isTutShown = true;
 

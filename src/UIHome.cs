@@ -83,12 +83,12 @@ public class UIHome : UIBaseScreen
     /// <summary>
     /// When the input field value changed
     /// </summary>
-    /// <param name="arg0">Arg0.</param>
-    void OnLevelSelected(string arg0)
+    /// <param name="text">The text typed in the field.</param>
+    void OnLevelSelected(string text)
     {
         // Empty or non-numeric input, such as a cleared field, keeps the level as it is.
         int typed;
-        if (!int.TryParse(arg0, out typed))
+        if (!int.TryParse(text, out typed))
             return;
         lv = typed;
         // Values outside 1..NumTraps are clamped, so 0 or below becomes 1 and anything above

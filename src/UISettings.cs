@@ -44,12 +44,12 @@ public class UISettings : UIBaseScreen
     /// <summary>
     /// When the Vibration value changed.
     /// </summary>
-    /// <param name="arg0">If set to <c>true</c> argument.</param>
-    void OnVibrationToggle(bool arg0)
+    /// <param name="isOn">If set to <c>true</c>, it is switched on.</param>
+    void OnVibrationToggle(bool isOn)
     {
-        GlobalManager.IsVibrationOn = arg0;
+        GlobalManager.IsVibrationOn = isOn;
         // The choice is saved as 1 or 0 under the IsVibrationOn key.
-        PlayerPrefs.SetInt("IsVibrationOn", arg0 ? 1 : 0);
+        PlayerPrefs.SetInt("IsVibrationOn", isOn ? 1 : 0);
 
         if (GlobalManager.IsVibrationOn)
         {
@@ -61,12 +61,12 @@ public class UISettings : UIBaseScreen
     /// <summary>
     /// When the sound toggle value changed.
     /// </summary>
-    /// <param name="arg0">If set to <c>true</c> argument.</param>
-    void OnSoundToggle(bool arg0)
+    /// <param name="isOn">If set to <c>true</c>, it is switched on.</param>
+    void OnSoundToggle(bool isOn)
     {
-        GlobalManager.IsSoundOn = arg0;
+        GlobalManager.IsSoundOn = isOn;
         // The choice is saved as 1 or 0 under the IsSoundOn key.
-        PlayerPrefs.SetInt("IsSoundOn", arg0 ? 1 : 0);
+        PlayerPrefs.SetInt("IsSoundOn", isOn ? 1 : 0);
     }
 
     /// <summary>

@@ -33,11 +33,9 @@ public class UISimpleButton : UIBaseInteractive
     private Sprite spriteNormal;
 
     /// <summary>
-    /// Y value when pressed
+    /// Y value at rest, which the release returns the avatar to
     /// </summary>
-    float pressedY {
-        // This holds the resting local Y of the avatar, not a pressed offset; release returns the
-        // avatar to it.
+    float restY {
         get;
         set; }
 
@@ -83,7 +81,7 @@ public class UISimpleButton : UIBaseInteractive
             spritePressed = spriteNormal;
         }
 
-        pressedY = avatar.transform.localPosition.y;
+        restY = avatar.transform.localPosition.y;
 
         onFingerDown.AddListener(OnFingerDown);
         onFingerUp.AddListener(OnFingerUp);
@@ -107,7 +105,7 @@ public class UISimpleButton : UIBaseInteractive
 
         // The rest Y is re-read after the release tween has been completed, so repeated presses
         // cannot make the button drift down.
-        pressedY = avatar.transform.localPosition.y;
+        restY = avatar.transform.localPosition.y;
 
         avatar.DOColor(pressedColor, 0.1f)
             .SetUpdate(true);
@@ -149,7 +147,7 @@ public class UISimpleButton : UIBaseInteractive
 
         // The release moves to an absolute Y, the stored rest position, rather than a relative
         // offset.
-        avatar.transform.DOLocalMoveY(pressedY, 0.1f)
+        avatar.transform.DOLocalMoveY(restY, 0.1f)
             .SetEase(Ease.Linear)
             .SetUpdate(true);
 
@@ -174,7 +172,7 @@ public class UISimpleButton : UIBaseInteractive
             avatar.color = StartColor;
             // The two-argument Vector3 sets Z to 0.
             avatar.transform.localPosition =
-                new Vector3(avatar.transform.localPosition.x, pressedY);
+                new Vector3(avatar.transform.localPosition.x, restY);
             avatar.transform.localScale = Vector3.one;
         }
     }
