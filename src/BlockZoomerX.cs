@@ -24,7 +24,7 @@ public class BlockZoomerX : BaseTweener
         var transf = blockAvatar.transform;
         // The offset scales with width over 0.5, and the y offset also uses size.x. For example,
         // posRatio.x 0.125, width 1 and initialPos.x 0.125 give x = 0.125 + 0.25 = 0.375.
-        transf.localPosition = (Vector2)initialPos + (zoomDirection * new Vector2(posRatio.x * blockAvatar.size.x / 0.5f, posRatio.y * blockAvatar.size.x / 0.5f));
+        transf.localPosition = initialPos + (zoomDirection * new Vector2(posRatio.x * blockAvatar.size.x / 0.5f, posRatio.y * blockAvatar.size.x / 0.5f));
         if (blockAvatarCol2D != null)
         {
             // The collider follows the sprite size plus additionalColliderSize, which by default

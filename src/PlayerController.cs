@@ -509,7 +509,7 @@ public class PlayerController : MonoBehaviour
         // callback is handed to the camera.
         yield return new WaitForEndOfFrame();
 
-        transform.localPosition = new Vector3(0, -0, 0);
+        transform.localPosition = Vector3.zero;
 
         avatar.enabled = true;
         CinemachineCameraController.Instance.StopFollowing(transform.position, callback);

@@ -355,7 +355,7 @@ public class StageManager : MonoBehaviour
         if (currentTrap == -3)
         {
             // The player is placed at the first tutorial group's revive point.
-            PlayerController.Instance.transform.position = (Vector3)newTrapGroup.GetRevivePoint();
+            PlayerController.Instance.transform.position = newTrapGroup.GetRevivePoint();
         }
 
         // The next group is stacked below this one's lowest point.
@@ -439,7 +439,7 @@ public class StageManager : MonoBehaviour
     public void OnRevive(){
         PlayerController.Instance.RevivedTimes++;
         // revivePos is the point PendDeath stored for the latest death.
-        PlayerController.Instance.transform.position = (Vector3)revivePos;
+        PlayerController.Instance.transform.position = revivePos;
         PlayerController.Instance.SetActive();
         UIController.Instance.ShowReviveWait();
 

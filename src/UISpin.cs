@@ -338,7 +338,7 @@ public class UISpin : UIBaseScreen
             .SetUpdate(true)
             .OnComplete(() =>
             {
-                spinItems[spinResult].avatar.transform.DORotate(new Vector3(0, 0, 0), 0.3f)
+                spinItems[spinResult].avatar.transform.DORotate(Vector3.zero, 0.3f)
                     .SetUpdate(true);
             });
 
